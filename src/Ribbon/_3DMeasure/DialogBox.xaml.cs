@@ -34,6 +34,15 @@ namespace Brimeto.Ribbon._3DMeasure
         }
 
         /// <summary>
+        /// Opens the dialog where the last one was closed.
+        /// </summary>
+        private void SetLastWindowPosition ()
+        {
+            Top = T;
+            Left = L;
+        }
+
+        /// <summary>
         /// Position is read before the model's close command runs, as the existing note says the
         /// order matters.
         /// </summary>
@@ -45,10 +54,6 @@ namespace Brimeto.Ribbon._3DMeasure
 
             var Model = (_3DMeasureModel) DataContext;
             Model.Close.Execute (null);
-            
-            // Closing again from within Closed only works if repeated Close calls on a closed
-            // window are harmless.
-            Close ();
         }
 
         private void Close_Click (object sender, RoutedEventArgs e)
