@@ -30,10 +30,9 @@ namespace Brimeto.Ribbon._3DMeasure
             FormatOptions lengthFormat = units.GetFormatOptions(SpecTypeId.Length);
 
             double revitBaseAccuracy = lengthFormat.Accuracy;
-            // Example: Accuracy 0.01 gives division 100, "100" has length 3, so 2 decimal places.
-            // Accuracy 1 gives 0 places.
-            double division = Math.Round(1 / revitBaseAccuracy);
-            int decimalPlaces = (division.ToString().Length) - 1;
+            // Example: Accuracy 0.01 and 0.25 give 2 decimal places, 0.5 gives 1 and 1 gives 0.
+            // Math.Round takes 15 places at most.
+            int decimalPlaces = Math.Min((int)((decimal)revitBaseAccuracy).Scale, 15);
 
             // Converts first, because Accuracy is expressed in the display unit.
             length = UnitUtils.ConvertFromInternalUnits(length, lengthFormat.GetUnitTypeId());

@@ -686,7 +686,7 @@ namespace Brimeto.Ribbon._3DMeasure
             // Must be detached, or later document changes would keep counting and pressing keys.
             uiApp.Application.DocumentChanged -= eh;
 
-            bool added = true;
+            bool added = addedInstances.Count > 0;
 
             return added;
         }
