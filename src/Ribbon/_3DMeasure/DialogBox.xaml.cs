@@ -21,8 +21,8 @@ namespace Brimeto.Ribbon._3DMeasure
         /// Static, so the last window position survives between instances and the next dialog can
         /// reopen where this one was.
         /// </summary>
-        private static double T;
-        private static double L;
+        private static double lastTop;
+        private static double lastLeft;
 
         public DialogBox ()
         {
@@ -30,7 +30,7 @@ namespace Brimeto.Ribbon._3DMeasure
 
             SetLastWindowPosition ();
 
-            this.Closed += new EventHandler (DialogBox_Closed);
+            this.Closed += DialogBox_Closed;
         }
 
         /// <summary>
@@ -38,21 +38,19 @@ namespace Brimeto.Ribbon._3DMeasure
         /// </summary>
         private void SetLastWindowPosition ()
         {
-            Top = T;
-            Left = L;
+            Top = lastTop;
+            Left = lastLeft;
         }
 
         /// <summary>
-        /// Position is read before the model's close command runs, as the existing note says the
-        /// order matters.
+        /// Position is stored before the model's close command runs; the order matters.
         /// </summary>
         private void DialogBox_Closed (object sender, EventArgs e)
         {
-            //Somehow this store have to be before DataContext closing Model.Close.Execute but not sure why
-            T = this.Top;
-            L = this.Left;
+            //Somehow this store have to be before Model.Close.Execute but not sure why
+            lastTop = this.Top;
+            lastLeft = this.Left;
 
-            var Model = (_3DMeasureModel) DataContext;
             Model.Close.Execute (null);
         }
 
@@ -82,7 +80,6 @@ namespace Brimeto.Ribbon._3DMeasure
         private void Expand_Click (object sender, RoutedEventArgs e)
         {
             //expand the dialog
-            var Model = (_3DMeasureModel) DataContext;
             Model.IsExpanded = !Model.IsExpanded;
         }
 
@@ -91,7 +88,6 @@ namespace Brimeto.Ribbon._3DMeasure
         /// </summary>
         public void ExecuteOnClick ()
         {
-            var Model = (_3DMeasureModel) DataContext;
             // The measurement is queued by method name through the event handler instead of being
             // called directly on the model.
             Model.RevitEventHandler.EnqueueModelMethod ("DoMeasure");
