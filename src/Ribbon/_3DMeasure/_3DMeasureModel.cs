@@ -625,12 +625,12 @@ namespace Brimeto.Ribbon._3DMeasure
 
         /// <summary>
         /// Placement repeats until cancelled. DocumentChanged events are counted, and two Enter
-        /// presses end it. cn starts at -1, so with inputCount 2 the Enters go on the fourth event.
+        /// presses end it. changeCount starts at -1, so with inputCount 2 the Enters go on the fourth event.
         /// The cancelled flag sends them once only.
         /// </summary>
         bool AddOneInstance(UIApplication uiApp, int inputCount, FamilySymbol famSymb)
         {
-            int cn = -1;
+            int changeCount = -1;
             bool cancelled = false;
 
             // List for capturing actual count of elements added
@@ -639,14 +639,14 @@ namespace Brimeto.Ribbon._3DMeasure
             //Event handler to capture added elements
             var eh = new EventHandler<DocumentChangedEventArgs>((sender, e) =>
             {
-                cn++;
+                changeCount++;
 
                 // ids of added elements
                 var added = e.GetAddedElementIds();
                 addedInstances.AddRange(added);
 
                 // cancel instance placements
-                if (addedInstances.Count > 0 && cn > inputCount && !cancelled)
+                if (addedInstances.Count > 0 && changeCount > inputCount && !cancelled)
                 {
                     cancelled = true;
                     Press.Keys("\r\r");
@@ -686,9 +686,7 @@ namespace Brimeto.Ribbon._3DMeasure
             // Must be detached, or later document changes would keep counting and pressing keys.
             uiApp.Application.DocumentChanged -= eh;
 
-            bool added = addedInstances.Count > 0;
-
-            return added;
+            return addedInstances.Count > 0;
         }
 
         public ICommand Close
